@@ -15,10 +15,11 @@ public class TakeScreenShot : MonoBehaviour
 	{
 		if (Input.GetKeyDown(KeyCode.Home))
 		{
-			Debug.Log("Screenshot_" + DateTime.Now.ToFileTime() + ".png");
+			string fileName = "Screenshot_" + DateTime.Now.ToFileTime() + ".png";
+			Debug.Log(fileName);
 			// File-time names differ per tick, so shots don't overwrite; factor 1 keeps screen
 			// resolution.
-			Application.CaptureScreenshot("Screenshot_" + DateTime.Now.ToFileTime() + ".png", 1);
+			Application.CaptureScreenshot(fileName, 1);
 		}
 	}
 }
