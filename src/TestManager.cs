@@ -146,6 +146,7 @@ public class TestManager : MonoBehaviour {
 		
 		// Clears slots but not TestingAmount, which BeginTest resets after starting a test.
 		RabbitsTesting = new int[] {-1,-1,-1,-1};
+		RabbitCount.text = "4 More Rabbits Needed";
 		for (int dex=0; dex<rabbits.Count; dex++) {
 			RabbitImages[dex * 3].sprite = rabbits[dex].SelectionSprite[0];
 			RabbitImages[dex * 3].color = rabbits[dex].SpriteColor[0];
