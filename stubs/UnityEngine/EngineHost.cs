@@ -136,7 +136,7 @@ namespace UnityEngine
 		{
 			o.destroyed = true;
 			GameObject g = o as GameObject;
-			if ( g == null )
+			if ( g is null )
 			{
 				Component c = (Component)o;
 				c.gameObject.components.Remove( c );

@@ -25,7 +25,7 @@ namespace UnityEngine
 		public static void DontDestroyOnLoad( Object target )
 		{
 			GameObject g = target as GameObject;
-			if ( g == null )
+			if ( g is null )
 			{
 				g = ( (Component)target ).gameObject;
 			}
