@@ -104,12 +104,17 @@ namespace UnityEngine
 			pendingScene = name;
 		}
 
+		// As in Unity, an exception in a script is logged and the frame goes on.
 		internal static void Call( Behaviour b, string methodName )
 		{
 			MethodInfo m = b.GetType().GetMethod( methodName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null );
-			if ( m != null )
+			try
 			{
-				m.Invoke( b, BindingFlags.DoNotWrapExceptions, null, null, null );
+				m?.Invoke( b, BindingFlags.DoNotWrapExceptions, null, null, null );
+			}
+			catch ( Exception e )
+			{
+				Debug.LogError( e );
 			}
 		}
 
