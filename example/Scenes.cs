@@ -13,6 +13,7 @@ public static class Scenes
 	// What the host shows and points at, from the scenes last built.
 	public static Text Prompt;
 	public static Text CreditsText;
+	public static RiseText CreditsRise;
 	public static SpriteRenderer Backdrop;
 	public static TextBox TextBox;
 	public static CrownTrack CrownTrack;
@@ -21,6 +22,7 @@ public static class Scenes
 	public static RabbitSelector[] Selectors;
 	public static Dictionary<string, TestButton> Buttons;
 	public static GameObject ChooseHeirButton;
+	public static MusicPlayer Music;
 
 	public static void Register()
 	{
@@ -142,9 +144,9 @@ public static class Scenes
 	{
 		CreditsText = Add<Text>( "Credits" );
 		CreditsText.text = "The heir of the rabbitdom\n\nThank you for playing!";
-		RiseText rise = CreditsText.gameObject.AddComponent<RiseText>();
-		rise.yEnd = 8f;
-		rise.speed = 2f;
+		CreditsRise = CreditsText.gameObject.AddComponent<RiseText>();
+		CreditsRise.yEnd = 8f;
+		CreditsRise.speed = 2f;
 
 		GameObject controls = new GameObject( "Controls" );
 		controls.AddComponent<ChangeSceneOnAnyKey>().sceneTarget = "Title";
@@ -154,7 +156,7 @@ public static class Scenes
 	// Each scene has its own player; the first one lives on and the later ones destroy themselves.
 	private static void AddMusic()
 	{
-		Add<AudioSource>( "Music" ).gameObject.AddComponent<MusicPlayer>();
+		Music = Add<AudioSource>( "Music" ).gameObject.AddComponent<MusicPlayer>();
 	}
 
 	private static T Add<T>( string name, GameObject parent = null ) where T : Component, new()
