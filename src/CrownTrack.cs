@@ -45,7 +45,7 @@ public class CrownTrack : MonoBehaviour
 		weeksRemaining = 15 - weeksRemaining; // We lose 15 weeks.
 
 		this.lastPosition = this.track.value;
-		this.targetPosition = (float)weeksRemaining;
+		this.targetPosition = weeksRemaining;
 		// Restarts a one-second slide from wherever the slider is now.
 		this.timer = 0f;
 	}
