@@ -86,10 +86,9 @@ public class RabbitManager : MonoBehaviour
 	/// <param name="r">The Rabbit.</param>
 	public static string ApplyNames( string s, Rabbit r )
 	{
-		string _s = s;
 		// # is replaced first, so a % inside a given name is then turned into the family name.
-		_s = _s.Replace( "#", r.GivenName );
-		_s = _s.Replace( "%", r.FamilyName );
-		return _s;
+		s = s.Replace( "#", r.GivenName );
+		s = s.Replace( "%", r.FamilyName );
+		return s;
 	}
 }
