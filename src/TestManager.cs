@@ -71,9 +71,9 @@ public class TestManager : MonoBehaviour {
 	public bool RemoveRabbit (int r) {
 		// Clears only the first slot holding r; a rabbit added twice would need two calls to
 		// remove.
-		int roomLeft = System.Array.FindIndex (RabbitsTesting, (int x) => { return x == r; });
-		if (roomLeft != -1) {
-			RabbitsTesting[roomLeft] = -1;
+		int slot = System.Array.FindIndex (RabbitsTesting, (int x) => { return x == r; });
+		if (slot != -1) {
+			RabbitsTesting[slot] = -1;
 			return true;
 		}
 		return false;
